@@ -13,7 +13,7 @@ using UnityEngine.EventSystems;
 
 public class PreTestSubmit : MonoBehaviour
 {
-    private const string API_PATH = "https://redcap.example/api/?";
+    public string API_PATH = "https://redcap.example/api/?";
     private const string API_TOKEN = "YOUR_API_TOKEN";
     public List<Questions> preTestQuestions;
 

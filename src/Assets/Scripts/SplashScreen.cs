@@ -19,7 +19,7 @@ public class SplashScreen : MonoBehaviour
     IEnumerator toMenu()
     {
         yield return new WaitForSeconds(6.0f);
-        SceneManager.LoadScene("MenuScreen");
+        SceneManager.LoadScene("MenuScene");
     }
 
     // Update is called once per frame

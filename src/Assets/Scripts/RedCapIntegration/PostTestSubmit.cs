@@ -9,7 +9,7 @@ using System.Reflection;
 using System.Text;
 
 public class PostTestSubmit : MonoBehaviour {
-    private const string API_PATH = "https://survey.example/api/?";
+    public string API_PATH = "https://survey.example/api/?";
     private const string API_TOKEN = "YOUR_API_TOKEN"; 
 
     public List<Questions> postTestQuestions;

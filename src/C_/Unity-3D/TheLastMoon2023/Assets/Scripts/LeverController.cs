@@ -1,6 +1,6 @@
 using UnityEngine;
 using TMPro;
-public class Z_TemporaryLeverControl_EXPO : MonoBehaviour
+public class LeverController : MonoBehaviour
 {
 
     public Light lightBedroom;

@@ -1,0 +1,23 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PickUpTests
+{
+    [Fact]
+    public void ClickOnAnObjectWithinReachPutsItIntoTheInventoryAndLogsIt()
+    {
+        Game.StartAt("HouseScene");
+        Game.Round(GameManager.GameState.Round1);
+        Game.StandAt("Living Room", 7);
+
+        Game.Do("click");
+
+        GrabbableObject laptop = InventorySystem.current.inventory.Single();
+        Assert.Equal("Laptop", laptop.objectName);
+        Assert.False(laptop.gameObject.activeSelf);
+        Assert.Equal(5f, InventorySystem.current.currentWeight);
+        Assert.Equal("Pick Laptop", Actions.Instance.GetActions().Last().actionName);
+        Assert.Contains("Laptop picked up. I definitely need this...", Game.Screen);
+    }
+}
