@@ -51,7 +51,7 @@ public class Questions : MonoBehaviour
 
     private string getToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>();
+        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
         for (int i = 0; i < test.Length; i++)
         {
             //i = actual button.
@@ -67,7 +67,7 @@ public class Questions : MonoBehaviour
 
     private string getLikertToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>();
+        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
         for (int i = 0; i < test.Length; i++)
         {
             //i = actual button.
@@ -82,7 +82,7 @@ public class Questions : MonoBehaviour
 
     private string getYesNoToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>();
+        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
         for (int i = 0; i < test.Length; i++)
         {
             //i = actual button.
@@ -105,29 +105,29 @@ public class Questions : MonoBehaviour
 
     private string getSliderIntegerResponse()
     {
-        return this.GetComponentInChildren<Slider>().value.ToString();
+        return this.GetComponentInChildren<Slider>(true).value.ToString();
     }
 
     private string getSliderFloatResponse()
     {
-        return ((int)(this.GetComponentInChildren<Slider>().normalizedValue * 100)).ToString();
+        return ((int)(this.GetComponentInChildren<Slider>(true).normalizedValue * 100)).ToString();
     }
 
     private string getDropdownResponse()
     {
-        return this.GetComponentInChildren<TMP_Dropdown>().value.ToString();
+        return this.GetComponentInChildren<TMP_Dropdown>(true).value.ToString();
     }
 
     private string getTextResponse()
     {
-        return this.GetComponentInChildren<TMP_InputField>().text;
+        return this.GetComponentInChildren<TMP_InputField>(true).text;
     }
 
     private string getMultiToggleResponse()
     {
         
         string res = "";
-        Toggle[] toggles = this.GetComponentsInChildren<Toggle>();
+        Toggle[] toggles = this.GetComponentsInChildren<Toggle>(true);
         for(int i = 0; i < toggles.Length; i++)
         {
             if (toggles[i].isOn)
@@ -149,7 +149,7 @@ public class Questions : MonoBehaviour
          * return a string that represents which button number it was. This will look different from
          * the usual '1' or '0'.
          */
-        Button[] buttons = this.GetComponentsInChildren<Button>();
+        Button[] buttons = this.GetComponentsInChildren<Button>(true);
         for(int i = 0; i < buttons.Length; i++)
         {
             if(buttons[i].gameObject == this.mostRecentlyPressedButton)

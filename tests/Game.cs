@@ -40,6 +40,30 @@ public static class Game
         Engine.Step();
     }
 
+    /// <summary>Runs frames until the condition holds, for a reply from a server (at most ten seconds).</summary>
+    public static bool Until(System.Func<bool> condition)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition() && clock.Elapsed.TotalSeconds < 10)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(10);
+        }
+        return condition();
+    }
+
+    /// <summary>A REDCap stand-in on a free port, with the submitters pointed at it.</summary>
+    public static RedcapServer Redcap()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        RedcapServer server = new RedcapServer(port, "YOUR_API_TOKEN");
+        Scenes.redcapUrl = server.Url + "?";
+        return server;
+    }
+
     public static void Round(GameManager.GameState state)
     {
         GameManager.Instance.UpdateGameState(state);

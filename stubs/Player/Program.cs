@@ -69,20 +69,30 @@ public static class Program
             case "mouse": Input.MoveMouse(Number(a[0]), Number(a[1])); Engine.Step(); break;
             case "pointer": Input.SetMousePosition(new Vector3(Number(a[0]), Number(a[1]), 0)); Engine.Step(); break;
             case "button":
-                Button b = Find<Button>(arg);
-                if (!b.interactable) throw new InvalidOperationException(arg + " is not interactable");
-                EventSystem.current.currentSelectedGameObject = b.gameObject;
-                b.onClick.Invoke();
-                Engine.Step();
+                Ui(() =>
+                {
+                    Button b = Find<Button>(arg);
+                    if (!b.interactable) throw new InvalidOperationException(arg + " is not interactable");
+                    EventSystem.current.currentSelectedGameObject = b.gameObject;
+                    b.onClick.Invoke();
+                });
                 break;
-            case "toggle": Find<Toggle>(a[0]).isOn = a.Length < 2 || a[1] != "off"; Engine.Step(); break;
-            case "input": Find<TMP_InputField>(a[0]).text = arg.Substring(a[0].Length).Trim(); Engine.Step(); break;
-            case "slider": Find<Slider>(a[0]).value = Number(a[1]); Engine.Step(); break;
-            case "dropdown": Find<TMP_Dropdown>(a[0]).value = int.Parse(a[1]); Engine.Step(); break;
+            case "toggle": Ui(() => Find<Toggle>(a[0]).isOn = a.Length < 2 || a[1] != "off"); break;
+            case "input": Ui(() => Find<TMP_InputField>(a[0]).text = arg.Substring(a[0].Length).Trim()); break;
+            case "slider": Ui(() => Find<Slider>(a[0]).value = Number(a[1])); break;
+            case "dropdown": Ui(() => Find<TMP_Dropdown>(a[0]).value = int.Parse(a[1])); break;
             case "screen": output.Write(ShowScreen()); break;
             case "quit": Application.Quit(); break;
             default: throw new ArgumentException("unknown command " + w[0]);
         }
+    }
+
+    // A UI event comes in a frame's input, after the scene's scripts have started.
+    static void Ui(Action act)
+    {
+        Engine.Step();
+        act();
+        Engine.Step();
     }
 
     /// <summary>The showing object at a path of names ("Question/Yes"), or one below it, that has a T.</summary>

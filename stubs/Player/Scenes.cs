@@ -170,7 +170,8 @@ public static class Scenes
         UICamera();
         EventSystemObject();
         Transform canvas = UI("Canvas", null).transform;
-        PreTestSubmit submit = Obj("PreTestSubmit").AddComponent<PreTestSubmit>();
+        // the analytics object is kept across scenes: the submission goes on while HouseScene loads
+        PreTestSubmit submit = Analytics().gameObject.AddComponent<PreTestSubmit>();
         if (redcapUrl != null) submit.API_PATH = redcapUrl;
         Questions yesNo = Question("pretestyesno", QuestionFormat.YesNoToggle, canvas, "Have you ever prepared for a flood?");
         ToggleGroup yesNoGroup = Choices(yesNo, "Yes", "No");
@@ -257,6 +258,17 @@ public static class Scenes
 
     // ---- the house ----
 
+    // The action log and its uploader, which keep themselves across scenes.
+    static Actions Analytics()
+    {
+        GameObject analytics = Obj("Analytics");
+        Actions actions = analytics.AddComponent<Actions>();
+        actions.timeStampRecorder = analytics.AddComponent<TimeStamp>();
+        TrueSubmit submit = analytics.AddComponent<TrueSubmit>();
+        if (redcapUrl != null) submit.API_PATH = redcapUrl;
+        return actions;
+    }
+
     /// <summary>Where a room's shelf slot is: shelves run along the back wall (z 9 to 10), their top at 1.5 m.</summary>
     public static Vector3 Spot(string room, int slot) => new Vector3(RoomX(room) + 1 + slot, 1.75f, 9.5f);
     /// <summary>Where the player stands to face a shelf slot.</summary>
@@ -298,12 +310,7 @@ public static class Scenes
 
         EventSystemObject();
 
-        // analytics, kept across scenes
-        GameObject analytics = Obj("Analytics");
-        Actions actions = analytics.AddComponent<Actions>();
-        actions.timeStampRecorder = analytics.AddComponent<TimeStamp>();
-        TrueSubmit submit = analytics.AddComponent<TrueSubmit>();
-        if (redcapUrl != null) submit.API_PATH = redcapUrl;
+        Actions actions = Analytics();
 
         // the house: a floor, outside walls, five rooms side by side (x from -10 to 40), a shelf along each back wall
         Box("Floor", new Vector3(15, -0.5f, 5), new Vector3(50, 1, 10), tag: "Floor");

@@ -122,20 +122,21 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>()
+        // Only active objects unless includeInactive, as in Unity.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
-            if (activeInHierarchy) Collect(this, found);
+            if (includeInactive || activeInHierarchy) Collect(this, found, includeInactive);
             return found.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
         {
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children)
-                if (child.gameObject.activeSelfValue && !child.gameObject.destroyed) Collect(child.gameObject, found);
+                if ((includeInactive || child.gameObject.activeSelfValue) && !child.gameObject.destroyed) Collect(child.gameObject, found, includeInactive);
         }
 
         public bool CompareTag(string t) => tag == t;
@@ -174,8 +175,8 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public bool CompareTag(string t) => gameObject.tag == t;
 
         internal virtual Component CloneFor(GameObject owner)

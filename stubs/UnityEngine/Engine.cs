@@ -31,7 +31,7 @@ namespace UnityEngine
         /// <summary>Forgets scenes, objects, time, input and preferences: a fresh player.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects) g.destroyed = true;
+            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); scenes.Clear(); toDestroy.Clear();
             activeScene = pendingScene = -1; frame = 0; fixedAccumulator = 0; quitRequested = false;
             Time.time = 0; Time.timeScale = 1; Input.Reset(); PlayerPrefs.DeleteAll(); Physics.Reset(); LeanTween.Reset();
