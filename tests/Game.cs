@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,9 +18,10 @@ public static class Game
     }
 
     /// <summary>A fresh player with the named scene loaded and its first frame run.</summary>
-    public static void StartAt(string scene)
+    public static void StartAt(string scene, bool round1Completed = false)
     {
         Program.Start();
+        PlayerPrefs.SetInt("Round1Completed", round1Completed ? 1 : 0);
         Log.Clear();
         RecordID.ResetGlobalRecordID();
         Engine.LoadScene(scene);
@@ -32,6 +34,17 @@ public static class Game
     }
 
     public static string Screen => Program.ShowScreen();
+
+    /// <summary>Clicks and reads the screen in the frame of the click (a tooltip that the crosshair's next frame replaces).</summary>
+    public static string ClickAndRead()
+    {
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        string screen = Screen;
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+        return screen;
+    }
 
     /// <summary>Puts the player in front of a shelf slot, facing it.</summary>
     public static void StandAt(string room, int slot)
@@ -62,6 +75,53 @@ public static class Game
         RedcapServer server = new RedcapServer(port, "YOUR_API_TOKEN");
         Scenes.redcapUrl = server.Url + "?";
         return server;
+    }
+
+    /// <summary>Puts the player the given distance in front of an object (on the house's -z side), facing it.</summary>
+    public static void Face(Transform target, float distance = 1.1f)
+    {
+        Vector3 p = target.position;
+        PlayerComponents.playerControl.movePlayer(new Vector3(p.x, 1.05f, p.z - distance));
+        Engine.Step();
+    }
+
+    public static GrabbableObject Grabbable(string objectName) =>
+        Object.FindObjectsOfType<GrabbableObject>().First(g => g.objectName == objectName);
+
+    /// <summary>Walks up to an object that can be picked up and clicks on it.</summary>
+    public static void Take(string objectName)
+    {
+        Face(Grabbable(objectName).transform);
+        Do("click");
+    }
+
+    public static Transform Car => InteractableCar.Instance.transform;
+
+    /// <summary>The build-kit round from its start, with the dream and the newscast skipped.</summary>
+    public static void StartBuildKit()
+    {
+        StartAt("HouseScene", round1Completed: true);
+        Do("wait 13.1", "press K", "wait 0.5");
+    }
+
+    /// <summary>Carries every kit item still out to the kit container, four at a time.</summary>
+    public static void FillKit()
+    {
+        foreach (GrabbableObject item in FloodKit.Instance.kitObjects.Where(o => !KitContainer.Instance.objects.Contains(o)).ToList())
+        {
+            Face(item.transform);
+            Do("click");
+            if (InventorySystem.current.inventory.Count == 4) { Face(KitContainer.Instance.transform); Do("click"); }
+        }
+        Face(KitContainer.Instance.transform);
+        Do("click");
+    }
+
+    /// <summary>Walks from the garage into the living room.</summary>
+    public static void WalkIntoLivingRoom()
+    {
+        PlayerComponents.playerControl.movePlayer(new Vector3(-1, 1.05f, 5));
+        Do("hold D", "wait 1", "release D");
     }
 
     public static void Round(GameManager.GameState state)

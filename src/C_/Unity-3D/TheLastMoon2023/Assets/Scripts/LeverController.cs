@@ -44,7 +44,7 @@ public class LeverController : MonoBehaviour
         if(canBeTriggered && !leverActivated)
         {
             string[] s1 = UITooltip();
-            interactableUI_prompt.GetComponentInChildren<TextMeshProUGUI>().text = s1[1];
+            interactableUI_prompt.GetComponentInChildren<TextMeshProUGUI>(true).text = s1[1];
             interactableUI_prompt.SetActive(true);
         }
     }
