@@ -46,13 +46,6 @@ public static class Game
         return screen;
     }
 
-    /// <summary>Puts the player in front of a shelf slot, facing it.</summary>
-    public static void StandAt(string room, int slot)
-    {
-        PlayerComponents.playerControl.movePlayer(Scenes.InFront(room, slot));
-        Engine.Step();
-    }
-
     /// <summary>Runs frames until the condition holds, for a reply from a server (at most ten seconds).</summary>
     public static bool Until(System.Func<bool> condition)
     {
@@ -82,6 +75,7 @@ public static class Game
     {
         Vector3 p = target.position;
         PlayerComponents.playerControl.movePlayer(new Vector3(p.x, 1.05f, p.z - distance));
+        Engine.Step();
         Engine.Step();
     }
 
@@ -122,6 +116,14 @@ public static class Game
     {
         PlayerComponents.playerControl.movePlayer(new Vector3(-1, 1.05f, 5));
         Do("hold D", "wait 1", "release D");
+    }
+
+    /// <summary>Round 1, reached through the tutorial's start (which frees the player's movement).</summary>
+    public static void StartRound1()
+    {
+        StartAt("HouseScene");
+        Do("press LeftShift+K");
+        Round(GameManager.GameState.Round1);
     }
 
     public static void Round(GameManager.GameState state)

@@ -7,9 +7,8 @@ public class PickUpTests
     [Fact]
     public void ClickOnAnObjectWithinReachPutsItIntoTheInventoryAndLogsIt()
     {
-        Game.StartAt("HouseScene");
-        Game.Round(GameManager.GameState.Round1);
-        Game.StandAt("Living Room", 7);
+        Game.StartRound1();
+        Game.Face(Game.Grabbable("Laptop").transform);
 
         Game.Do("click");
 

@@ -72,8 +72,7 @@ public class CarAndFeedbackTests
     [Fact]
     public void ClickingTheCarMovesTheInventoryIntoIt()
     {
-        Game.StartAt("HouseScene");
-        Game.Round(GameManager.GameState.Round1);
+        Game.StartRound1();
         Game.Take("Laptop");
         Game.Take("Photo Album");
         Game.Face(Game.Car, 1.6f);
@@ -103,8 +102,7 @@ public class CarAndFeedbackTests
     [Fact]
     public void Round1EndsAfterItsTimeWithTheInventoryInTheCar()
     {
-        Game.StartAt("HouseScene");
-        Game.Round(GameManager.GameState.Round1);
+        Game.StartRound1();
         Game.Take("Laptop");
         HUDComponents hud = Object.FindObjectsOfType<HUDComponents>().Single();
         Game.Do("wait 2");
@@ -123,8 +121,7 @@ public class CarAndFeedbackTests
     [Fact]
     public void FeedbackScoresTheCarsItemsThenLoadsTheBuildKitRound()
     {
-        Game.StartAt("HouseScene");
-        Game.Round(GameManager.GameState.Round1);
+        Game.StartRound1();
         foreach (string item in new[] { "Flashlight", "Batteries", "First Aid Kit", "Laptop" }) Game.Take(item);
         Game.Do("press LeftShift+H", "wait 12.5");
 

@@ -81,14 +81,11 @@ public class SurveyTests
     public void ThePlayersActionsReachTheirRecordAsCommaJoinedLists()
     {
         using RedcapServer redcap = Game.Redcap();
-        Game.StartAt("HouseScene");
+        Game.StartRound1();
         RecordID.GLOBAL_RECORD_ID = "5";
         TrueSubmit.Instance.ResetAnalytics();
-        Game.Round(GameManager.GameState.Round1);
-        Game.StandAt("Living Room", 7);
-        Game.Do("click");
-        Game.StandAt("Kitchen", 8);
-        Game.Do("click");
+        Game.Take("Laptop");
+        Game.Take("Canned Food");
 
         TrueSubmit.Instance.sendResponses();
 

@@ -271,8 +271,6 @@ public static class Scenes
 
     /// <summary>Where a room's shelf slot is: shelves run along the back wall (z 9 to 10), their top at 1.5 m.</summary>
     public static Vector3 Spot(string room, int slot) => new Vector3(RoomX(room) + 1 + slot, 1.75f, 9.5f);
-    /// <summary>Where the player stands to face a shelf slot.</summary>
-    public static Vector3 InFront(string room, int slot) => new Vector3(RoomX(room) + 1 + slot, 1.05f, 8.4f);
     public static float RoomX(string room) => -10 + 10 * Array.IndexOf(Rooms, room);
 
     static readonly AudioClip blip = new AudioClip("blank", 1);
@@ -487,6 +485,7 @@ public static class Scenes
         (interactableCar.Lever, interactableCar.hud, interactableCar.actionsRecorder) = (lever, hud, actions);
         components._playerCamera = camera;
         components._car = car;
+        player.AddComponent<SingleObjectHighlighter>().objectToHighlight = car;
         GameObject triggerPoint = Box("LivingRoomTrigger", new Vector3(1, 1.5f, 5), new Vector3(2, 3, 10), true).gameObject;
         triggerPoint.SetActive(false);
         triggerPoint.AddComponent<LivingRoomTrigger>().flashFloodWarning = flashFloodWarning;

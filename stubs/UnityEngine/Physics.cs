@@ -143,7 +143,8 @@ namespace UnityEngine
         internal static bool MoveBox(Collider box, Vector3 motion, out Collider below, out Vector3 hitPoint, List<Collider> live = null)
         {
             below = null; hitPoint = Vector3.zero;
-            List<Collider> solids = (live ?? Live().ToList()).Where(c => !c.isTrigger && c.gameObject != box.gameObject).ToList();
+            // a box it already overlaps does not stop it
+            List<Collider> solids = (live ?? Live().ToList()).Where(c => !c.isTrigger && c.gameObject != box.gameObject && !Overlap(box, c, Skin)).ToList();
             Transform t = box.transform;
             foreach (int a in new[] { 0, 2, 1 })
             {
