@@ -72,6 +72,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == activeSelfValue) return;
+            Engine.version++;
             bool wasActive = activeInHierarchy;
             activeSelfValue = value;
             if (!wasActive && activeInHierarchy) Activate();
@@ -109,6 +110,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            Engine.version++;
             if (c is Behaviour b && activeInHierarchy && !Engine.building)
             {
                 b.awoken = true;
@@ -268,6 +270,7 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 p = position; Quaternion r = rotation;
+            Engine.version++;
             parentValue?.children.Remove(this);
             parentValue = newParent;
             newParent?.children.Add(this);

@@ -15,11 +15,13 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static bool building;
+        // Bumped by every change of which objects and components are live, so that physics can keep its list.
+        internal static int version;
         internal static int frame;
         internal static int activeScene = -1, pendingScene = -1;
         static readonly List<Object> toDestroy = new List<Object>();
         static float fixedAccumulator;
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo method, int parameters)> methods = new Dictionary<(Type, string), (MethodInfo, int)>();
 
         /// <summary>The frame time the host runs at (50 frames a second).</summary>
         public static float frameTime = 0.02f;
@@ -33,7 +35,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); scenes.Clear(); toDestroy.Clear();
-            activeScene = pendingScene = -1; frame = 0; fixedAccumulator = 0; quitRequested = false;
+            activeScene = pendingScene = -1; frame = 0; behavioursVersion = -1; fixedAccumulator = 0; quitRequested = false;
             Time.time = 0; Time.timeScale = 1; Input.Reset(); PlayerPrefs.DeleteAll(); Physics.Reset(); LeanTween.Reset();
             Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
         }
@@ -102,8 +104,18 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 1e-4f && !quitRequested; t += frameTime) Step();
         }
 
-        static IEnumerable<Behaviour> AllBehaviours() =>
-            objects.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<Behaviour>().Where(b => !b.destroyed);
+        static List<Behaviour> behaviours = new List<Behaviour>();
+        static int behavioursVersion = -1;
+
+        static IEnumerable<Behaviour> AllBehaviours()
+        {
+            if (behavioursVersion != version)
+            {
+                behaviours = objects.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<Behaviour>().Where(b => !b.destroyed).ToList();
+                behavioursVersion = version;
+            }
+            return behaviours.Where(b => !b.destroyed);
+        }
 
         static IEnumerable<Behaviour> Running() =>
             AllBehaviours().Where(b => b.enabledValue && b.gameObject.activeInHierarchy);
@@ -171,17 +183,18 @@ namespace UnityEngine
         internal static void Send(Component target, string message, object arg = null)
         {
             Type type = target.GetType();
-            if (!methods.TryGetValue((type, message), out MethodInfo method))
+            if (!methods.TryGetValue((type, message), out var found))
             {
+                MethodInfo method = null;
                 for (Type t = type; t != null && method == null; t = t.BaseType)
                     method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(mi => mi.Name == message && mi.GetParameters().Length <= 1);
-                methods[(type, message)] = method;
+                methods[(type, message)] = found = (method, method?.GetParameters().Length ?? 0);
             }
-            if (method == null) return;
+            if (found.method == null) return;
             try
             {
-                object result = method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { arg });
+                object result = found.method.Invoke(target, found.parameters == 0 ? null : new[] { arg });
                 if (result is IEnumerator routine && target is MonoBehaviour m) m.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -202,6 +215,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object o)
         {
             if (ReferenceEquals(o, null) || o.destroyed) return;
+            version++;
             if (o is GameObject go)
             {
                 if (go.activeInHierarchy) go.Deactivate();

@@ -10,11 +10,16 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal bool enabledValue = true;
-        public bool enabled { get => enabledValue; set => enabledValue = value; }
+        public bool enabled { get => enabledValue; set { enabledValue = value; Engine.version++; } }
         internal virtual Vector3 WorldCenter => transform.position;
         internal virtual Vector3 WorldSize => transform.lossyScale;
         internal Vector3 Min => WorldCenter - Abs(WorldSize) / 2;
         internal Vector3 Max => WorldCenter + Abs(WorldSize) / 2;
+        internal void Bounds(out Vector3 min, out Vector3 max)
+        {
+            Vector3 c = WorldCenter, h = Abs(WorldSize) / 2;
+            min = c - h; max = c + h;
+        }
         internal bool Live => !destroyed && enabledValue && gameObject.activeInHierarchy;
         static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
     }
@@ -56,6 +61,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1, drag, angularDrag = 0.05f;
         public bool useGravity = true;
+        internal Vector3 restingAt = new Vector3(float.NaN, 0, 0);
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
@@ -76,8 +82,18 @@ namespace UnityEngine
         const int DefaultRaycastLayers = ~(1 << 2);
         const float Skin = 1e-4f;
 
-        static IEnumerable<Collider> Live() => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy)
-            .SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live);
+        static List<Collider> live = new List<Collider>();
+        static int liveVersion = -1;
+
+        static List<Collider> Live()
+        {
+            if (liveVersion != Engine.version)
+            {
+                live = Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
+                liveVersion = Engine.version;
+            }
+            return live;
+        }
 
         public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance, DefaultRaycastLayers);
@@ -106,7 +122,8 @@ namespace UnityEngine
             foreach (Collider c in Live())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Vector3 min = c.Min - Vector3.one * radius, max = c.Max + Vector3.one * radius;
+                c.Bounds(out Vector3 min, out Vector3 max);
+                min -= Vector3.one * radius; max += Vector3.one * radius;
                 if (Inside(origin, min, max)) continue;
                 float enter = 0, exit = float.PositiveInfinity;
                 bool miss = false;
@@ -133,7 +150,8 @@ namespace UnityEngine
 
         static bool Overlap(Collider a, Collider b, float skin)
         {
-            Vector3 amin = a.Min, amax = a.Max, bmin = b.Min, bmax = b.Max;
+            a.Bounds(out Vector3 amin, out Vector3 amax);
+            b.Bounds(out Vector3 bmin, out Vector3 bmax);
             for (int i = 0; i < 3; i++)
                 if (Get(amax, i) - Get(bmin, i) <= skin || Get(bmax, i) - Get(amin, i) <= skin) return false;
             return true;
@@ -144,7 +162,7 @@ namespace UnityEngine
         {
             below = null; hitPoint = Vector3.zero;
             // a box it already overlaps does not stop it
-            List<Collider> solids = (live ?? Live().ToList()).Where(c => !c.isTrigger && c.gameObject != box.gameObject && !Overlap(box, c, Skin)).ToList();
+            List<Collider> solids = (live ?? Live()).Where(c => !c.isTrigger && c.gameObject != box.gameObject && !Overlap(box, c, Skin)).ToList();
             Transform t = box.transform;
             foreach (int a in new[] { 0, 2, 1 })
             {
@@ -169,14 +187,18 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            List<Collider> live = Live().ToList();
+            List<Collider> live = Live();
             foreach (Rigidbody rb in Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
             {
+                // a body at rest stays asleep until something moves it or gives it a velocity
+                if (rb.velocity == Vector3.zero && rb.position == rb.restingAt) continue;
+                Vector3 before = rb.position;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.velocity = rb.velocity * (1 / (1 + rb.drag * dt));
                 Collider box = rb.GetComponent<Collider>();
                 if (box != null && box.Live && !box.isTrigger) MoveBox(box, rb.velocity * dt, out _, out _, live);
                 else rb.position += rb.velocity * dt;
+                if (rb.position == before && rb.velocity.magnitude < 1e-3f) { rb.velocity = Vector3.zero; rb.restingAt = before; }
             }
         }
 
@@ -185,11 +207,12 @@ namespace UnityEngine
         // OnTriggerEnter and OnTriggerExit to both objects, for a trigger and a collider with a body.
         internal static void UpdateTriggers()
         {
-            List<Collider> live = Live().ToList();
+            List<Collider> live = Live();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            List<Collider> triggers = live.Where(c => c.isTrigger).ToList();
             foreach (Collider a in live.Where(c => c is CharacterController || c.GetComponent<Rigidbody>() != null))
-                foreach (Collider b in live)
-                    if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && !now.Contains((b, a)) && Overlap(a, b, 0))
+                foreach (Collider b in a.isTrigger ? live : triggers)
+                    if (a.gameObject != b.gameObject && !now.Contains((b, a)) && Overlap(a, b, 0))
                         now.Add((a, b));
             foreach ((Collider a, Collider b) in now.Where(p => !touching.Contains(p) && !touching.Contains((p.Item2, p.Item1))).ToList())
             {
@@ -207,7 +230,7 @@ namespace UnityEngine
 
         static GameObject hovered;
 
-        internal static void Reset() { touching.Clear(); hovered = null; }
+        internal static void Reset() { touching.Clear(); hovered = null; liveVersion = -1; }
 
         // OnMouseEnter, OnMouseExit and OnMouseDown from the mouse's ray through the main camera.
         internal static void UpdateMouse()
