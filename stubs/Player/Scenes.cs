@@ -504,7 +504,11 @@ public static class Scenes
         (tutorial.playerControl, tutorial.hud, tutorial.keys, tutorial.catCarrier) = (control, hud, keys, catCarrier);
         (tutorial.keyParticles, tutorial.catCarrierParticles) = (Obj("KeyParticles", keys.transform, default, false), Obj("CatCarrierParticles", catCarrier.transform, default, false));
         (tutorial.carComponenets, tutorial.triggerPoint) = (Obj("CarArrow", car.transform, default, false), triggerPoint);
-        tutorial.keyParticles.tag = tutorial.catCarrierParticles.tag = "Particles";
+        foreach (GameObject particles in new[] { tutorial.keyParticles, tutorial.catCarrierParticles })
+        {
+            particles.tag = "Particles";
+            particles.AddComponent<Outline>().enabled = false;
+        }
         Round1 round1 = parts.AddComponent<Round1>();
         (round1.enabled, round1.hud, round1.round1Time) = (false, hud, round1Time);
         Round2 round2 = parts.AddComponent<Round2>();
