@@ -20,12 +20,32 @@ public static class Game
     /// <summary>A fresh player with the named scene loaded and its first frame run.</summary>
     public static void StartAt(string scene, bool round1Completed = false)
     {
-        Program.Start();
+        NewProcess();
         PlayerPrefs.SetInt("Round1Completed", round1Completed ? 1 : 0);
-        Log.Clear();
-        RecordID.ResetGlobalRecordID();
         Engine.LoadScene(scene);
         Engine.Step();
+    }
+
+    /// <summary>A fresh player with its scenes, and the scripts' static state as a new process has it.</summary>
+    public static void NewProcess()
+    {
+        Program.Start();
+        Log.Clear();
+        RecordID.ResetGlobalRecordID();
+        FadeScript.ResetAnalyticsFlag();
+        ReturnToMenu.ResetAnalyticsFlag();
+        typeof(PauseMenu).GetField("submittedAnalytics", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        PauseMenu.GameIsPaused = false;
+        PlayerInteract.inVideo = false;
+        Scenes.surveyMode = false;
+    }
+
+    /// <summary>An empty scene for objects that a test builds as a scene would hold them.</summary>
+    public static void StartEmpty()
+    {
+        NewProcess();
+        Engine.RegisterScene("Test", () => { });
+        Engine.LoadScene("Test");
     }
 
     public static void Do(params string[] commands)

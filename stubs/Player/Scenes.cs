@@ -155,6 +155,8 @@ public static class Scenes
         Toggle minimap = UI("Minimap", options.transform).AddComponent<Toggle>();
         (prefs.tvVolumeSlider, prefs.weatherVolumeSlider, prefs.tvVolumeMuteObject, prefs.weatherVolumeMuteObject, prefs.minimapToggleObject) =
             (tv.gameObject, weather.gameObject, tvMute.gameObject, weatherMute.gameObject, minimap.gameObject);
+        // the controls start at the preferences' defaults
+        (tv.value, weather.value, minimap.isOn) = (0.5f, 0.5f, true);
         tv.onValueChanged.AddListener(_ => prefs.SaveTvNumber());
         weather.onValueChanged.AddListener(_ => prefs.SaveWeatherNumber());
         tvMute.onValueChanged.AddListener(_ => prefs.tvMuted());

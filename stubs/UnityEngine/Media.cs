@@ -148,7 +148,8 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
+        float alphaValue = 1;
+        public float alpha { get => alphaValue; set => alphaValue = Mathf.Clamp01(value); }
         public bool interactable = true;
     }
 }

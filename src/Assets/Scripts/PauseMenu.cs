@@ -147,6 +147,7 @@ public class PauseMenu : MonoBehaviour
     public void MainMenu()
     {
         Time.timeScale = 1.0f;
+        GameIsPaused = false;
         if (!submittedAnalytics && TrueSubmit.Instance != null)
         {
             TrueSubmit.Instance.sendResponses();
