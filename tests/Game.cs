@@ -110,6 +110,7 @@ public static class Game
     }
 
     public static Transform Car => InteractableCar.Instance.transform;
+    public static GameManager.GameState State => GameManager.Instance.State;
 
     /// <summary>The build-kit round from its start, with the dream and the newscast skipped.</summary>
     public static void StartBuildKit()

@@ -6,21 +6,19 @@ using Xunit;
 
 public class RoundTests
 {
-    static GameManager.GameState State => GameManager.Instance.State;
-
     [Fact]
     public void TheNewscastPausesMovementThenHandsOverToTheTutorialAfterItsLength()
     {
         Game.StartAt("HouseScene");
         Vector3 start = PlayerComponents.player.position;
         Game.Do("hold W", "wait 4.5", "release W");
-        Assert.Equal(GameManager.GameState.IntroVideo, State);
+        Assert.Equal(GameManager.GameState.IntroVideo, Game.State);
         Assert.Equal(start.x, PlayerComponents.player.position.x, 2);
         Assert.Equal(start.z, PlayerComponents.player.position.z, 2);
 
         Game.Do("wait 0.6");
 
-        Assert.Equal(GameManager.GameState.Tutorial, State);
+        Assert.Equal(GameManager.GameState.Tutorial, Game.State);
         Assert.False(GameObject.FindObjectsOfType<IntroVideo>().Any());
     }
 
@@ -29,7 +27,7 @@ public class RoundTests
     {
         Game.StartAt("HouseScene");
         Game.Do("press LeftShift+K");
-        Assert.Equal(GameManager.GameState.Tutorial, State);
+        Assert.Equal(GameManager.GameState.Tutorial, Game.State);
     }
 
     [Fact]
@@ -55,11 +53,11 @@ public class RoundTests
         Game.Face(Game.Car, 1.6f);
         Game.Do("click", "wait 2");
         Assert.Contains("head back into the living room", Game.Screen);
-        Assert.Equal(GameManager.GameState.Tutorial, State);
+        Assert.Equal(GameManager.GameState.Tutorial, Game.State);
 
         Game.Do("hold D", "wait 2.5", "release D");
 
-        Assert.Equal(GameManager.GameState.Round1, State);
+        Assert.Equal(GameManager.GameState.Round1, Game.State);
         Game.Do("wait 2.5");
         Assert.Contains("You have 3 minutes to gather essential items", Game.Screen);
     }
@@ -67,8 +65,6 @@ public class RoundTests
 
 public class CarAndFeedbackTests
 {
-    static GameManager.GameState State => GameManager.Instance.State;
-
     [Fact]
     public void ClickingTheCarMovesTheInventoryIntoIt()
     {
@@ -112,7 +108,7 @@ public class CarAndFeedbackTests
 
         Game.Do("press LeftShift+H");
 
-        Assert.Equal(GameManager.GameState.Feedback, State);
+        Assert.Equal(GameManager.GameState.Feedback, Game.State);
         Assert.Equal("Laptop", InteractableCar.Instance.objects.Single().objectName);
         Assert.False(hud.Timer.activeSelf || hud.Crosshair.activeSelf || hud.InventoryBar.activeSelf || hud.Popup.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Round1Completed"));
@@ -136,7 +132,7 @@ public class CarAndFeedbackTests
         Game.Do("wait 5.5", "click", "wait 0.1");
 
         Assert.Equal("HouseScene", SceneManager.GetActiveScene().name);
-        Assert.Equal(GameManager.GameState.BuildKit, State);
+        Assert.Equal(GameManager.GameState.BuildKit, Game.State);
     }
 
     [Fact]
@@ -155,8 +151,6 @@ public class CarAndFeedbackTests
 
 public class KitRoundTests
 {
-    static GameManager.GameState State => GameManager.Instance.State;
-
     [Fact]
     public void TheKitRoundTicksTheChecklistFillsTheKitAndLeadsIntoRound2()
     {
@@ -186,7 +180,7 @@ public class KitRoundTests
         Assert.Contains("Now go back into the living room.", Game.Screen);
         Game.WalkIntoLivingRoom();
 
-        Assert.Equal(GameManager.GameState.Round2, State);
+        Assert.Equal(GameManager.GameState.Round2, Game.State);
     }
 
     [Fact]
@@ -211,7 +205,7 @@ public class KitRoundTests
         Game.Do("click");
 
         Assert.False(lever.lightLivingRoom.enabled || lever.lightKitchen.enabled || lever.lightBedroom.enabled || lever.lightBathroom.enabled);
-        Assert.Equal(GameManager.GameState.Feedback, State);
+        Assert.Equal(GameManager.GameState.Feedback, Game.State);
         Assert.Equal(1, PlayerPrefs.GetInt("Round2Completed"));
         Game.Do("wait 17.5", "click", "wait 5.5", "click", "wait 0.1");
         Assert.Equal("InfoScene", SceneManager.GetActiveScene().name);

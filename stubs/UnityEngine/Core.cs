@@ -121,7 +121,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -264,7 +263,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent => parentValue;
-        public int childCount => children.Count;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -47,7 +47,7 @@ namespace UnityEngine
         internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].name : "";
 
         /// <summary>Builds objects as a scene holds them: their Awake and OnEnable run once all are built.</summary>
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             int first = objects.Count;
             building = true;
