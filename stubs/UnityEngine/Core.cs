@@ -173,14 +173,14 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public override string name { get => gameObject?.name; set { if (gameObject != null) gameObject.name = value; } }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public bool CompareTag(string t) => gameObject.tag == t;
 
-        internal virtual Component CloneFor(GameObject owner)
+        internal Component CloneFor(GameObject owner)
         {
             Component c = (Component)MemberwiseClone();
             c.gameObject = owner;

@@ -86,8 +86,8 @@ namespace UnityEngine
             Physics.UpdateTriggers();
             StartPending();
             ForEachRunning("Update");
-            foreach (MonoBehaviour m in Running().OfType<MonoBehaviour>().ToList()) RunScheduled(m);
-            foreach (MonoBehaviour m in AllBehaviours().OfType<MonoBehaviour>().Where(m => m.invokes.Count > 0 && !m.gameObject.activeInHierarchy).ToList()) RunInvokes(m);
+            foreach (MonoBehaviour m in AllBehaviours().OfType<MonoBehaviour>().Where(m => m.coroutines.Count > 0).ToList()) RunCoroutines(m);
+            foreach (MonoBehaviour m in AllBehaviours().OfType<MonoBehaviour>().Where(m => m.invokes.Count > 0).ToList()) RunInvokes(m);
             LeanTween.Update();
             ForEachRunning("LateUpdate");
             Physics.UpdateMouse();
@@ -136,7 +136,7 @@ namespace UnityEngine
                 if (!b.destroyed && b.started && b.isActiveAndEnabled) Send(b, message);
         }
 
-        static void RunScheduled(MonoBehaviour m)
+        static void RunCoroutines(MonoBehaviour m)
         {
             foreach (Coroutine c in m.coroutines.ToList())
             {
@@ -148,7 +148,6 @@ namespace UnityEngine
                 Step(c);
             }
             m.coroutines.RemoveAll(c => c.done);
-            RunInvokes(m);
         }
 
         static void RunInvokes(MonoBehaviour m)
