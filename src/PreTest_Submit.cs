@@ -84,6 +84,7 @@ public class PreTestSubmit : MonoBehaviour
 
         }
 
+        DontDestroyOnLoad(gameObject);
         StartCoroutine(HandleSendPreTest(surveyData));
     }
 

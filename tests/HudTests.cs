@@ -86,10 +86,13 @@ public class HudTests
     }
 
     [Fact]
-    public void TheMinimapHighlightsAndNamesTheRoomEntered()
+    public void TheMinimapShowsFromTheFirstGameAndHighlightsAndNamesTheRoomEntered()
     {
-        Game.StartRound1();
+        Game.StartAt("MenuScene");
+        Game.Do("button NewGame", "press LeftShift+K");
+        Game.Round(GameManager.GameState.Round1);
         MinimapCollision minimap = PlayerComponents.player.GetComponent<MinimapCollision>();
+        Assert.True(minimap.roomName.gameObject.activeInHierarchy);
         Assert.Equal("Living Room", minimap.roomName.text);
 
         Game.Face(Game.Grabbable("Canned Food").transform);

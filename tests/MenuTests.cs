@@ -138,7 +138,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void ReturnToMenuSubmitsOnceAndLoadsTheMenu()
+    public void ReturnToMenuSubmitsOnceAGameAndLoadsTheMenu()
     {
         using RedcapServer redcap = Game.Redcap();
         Game.StartRound1();
@@ -149,6 +149,12 @@ public class MenuTests
 
         Assert.Equal("MenuScene", Scene);
         Assert.True(Game.Until(() => redcap.Records.ContainsKey("9")));
+
+        Game.Do("button NewGame");
+        RecordID.GLOBAL_RECORD_ID = "10";
+        Engine.LoadScene("InfoScene");
+        Game.Do("button MainMenu");
+        Assert.True(Game.Until(() => redcap.Records.ContainsKey("10")));
     }
 
     [Fact]

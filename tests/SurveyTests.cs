@@ -10,11 +10,14 @@ public class SurveyTests
         "input pretestopenended_2 my aunt's house", "input pretestopenended_3 my neighbour");
 
     [Fact]
-    public void PreTestAnswersReachRedcapAndTheReturnedIdBecomesTheRecordId()
+    public void EachSurveyGamesPreTestAnswersReachRedcapAndTheReturnedIdBecomesTheRecordId()
     {
         using RedcapServer redcap = Game.Redcap();
         redcap.Records["1"] = new Dictionary<string, string> { ["record_id"] = "1" };
-        Game.StartAt("PreTestScene");
+        Game.NewProcess();
+        Scenes.surveyMode = true;
+        Engine.LoadScene("MenuScene");
+        Game.Do("button NewGame");
         AnswerPreTest();
 
         Game.Do("button Continue");
@@ -25,6 +28,13 @@ public class SurveyTests
         Assert.Equal(("0", "water and food", "my aunt's house", "my neighbour"),
             (record["pretestyesno"], record["pretestopenended_1"], record["pretestopenended_2"], record["pretestopenended_3"]));
         Assert.Equal("HouseScene", SceneManager.GetActiveScene().name);
+
+        Game.Do("press P", "button MainMenu", "button NewGame");
+        AnswerPreTest();
+        Game.Do("button Continue");
+
+        Assert.True(Game.Until(() => RecordID.GLOBAL_RECORD_ID == "3"));
+        Assert.Equal("my neighbour", redcap.Records["3"]["pretestopenended_3"]);
     }
 
     [Fact]
@@ -82,8 +92,12 @@ public class SurveyTests
     {
         using RedcapServer redcap = Game.Redcap();
         Game.StartRound1();
+        Engine.LoadScene("HouseScene"); // the house again, as for the build-kit round: the first house's log is kept
+        Game.Do("press LeftShift+K");
+        Game.Round(GameManager.GameState.Round1);
         RecordID.GLOBAL_RECORD_ID = "5";
         TrueSubmit.Instance.ResetAnalytics();
+        int logged = Actions.Instance.GetLogActionID();
         Game.Take("Laptop");
         Game.Take("Canned Food");
 
@@ -94,7 +108,8 @@ public class SurveyTests
         Assert.Equal("Pick Laptop,Room Entry: Kitchen,Pick Canned Food", record["actionvar"]);
         Assert.Equal("Living Room,Kitchen,Kitchen", record["currentroom"]);
         Assert.Equal(3, record["actiontime"].Split(',').Length);
-        Assert.Equal(Actions.Instance.GetLogActionID().ToString(), record["logactionid"]);
+        Assert.Equal((logged + 3).ToString(), record["logactionid"]);
+        Assert.Contains("in the Kitchen", Game.Screen);
         Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$", record["timestamp"]);
     }
 }

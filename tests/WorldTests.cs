@@ -101,7 +101,7 @@ public class WaterTests
         Game.Do("wait 0.2");
         Assert.Empty(mesh.triangles);
 
-        water.transform.position = new Vector3(0, 0.5f, 0);
+        water.transform.position += Vector3.up;
         Game.Do("wait 0.2");
 
         Vector3[] vertices = mesh.vertices;
@@ -140,7 +140,9 @@ public class WaterTests
     [Fact]
     public void WaterSim7FillsOverTheFloor()
     {
-        var (water, mesh) = Pool<WaterSim7>(w => w.rootWaterPoint = RootAt(new Vector3(0.5f, 0, 0.5f)), Vector3.one);
+        // a plane scaled 2, of 1 m cells, its centre off the floor's
+        var (water, mesh) = Pool<WaterSim7>(w => { w.rootWaterPoint = RootAt(new Vector3(0.5f, 0, 0.5f)); w.resolution = 20; }, new Vector3(2, 1, 2));
+        water.transform.position = new Vector3(-7, -0.5f, -7);
         FillsOverTheFloorAsTheWaterRises(water, mesh);
     }
 
@@ -263,13 +265,14 @@ public class SceneToolTests
 public class EditorToolTests
 {
     [Fact]
-    public void TextureTilingTilesTheUVsByScaleRecoloursAndResets()
+    public void TextureTilingTilesTheUVsByScaleRecoloursAndResetsBoth()
     {
         Game.StartEmpty();
         GameObject wall = GameObject.CreatePrimitive(PrimitiveType.Cube);
         wall.transform.localScale = new Vector3(4, 2, 1);
         Texture texture = new Texture();
         wall.GetComponent<MeshRenderer>().sharedMaterial.textures["_MainTex"] = texture;
+        Material material = wall.GetComponent<MeshRenderer>().sharedMaterial;
         TextureTiling tiling = wall.AddComponent<TextureTiling>();
         tiling.run = true;
         Game.Do("wait 0.1");
@@ -282,6 +285,10 @@ public class EditorToolTests
 
         Assert.Equal(new Color(1, 0, 0), wall.GetComponent<MeshRenderer>().material.color);
         Assert.Equal("Cube", wall.GetComponent<MeshFilter>().mesh.name);
+
+        tiling.resetColor = true;
+        Game.Do("wait 0.1");
+        Assert.Same(material, wall.GetComponent<MeshRenderer>().sharedMaterial);
     }
 
     [Fact]

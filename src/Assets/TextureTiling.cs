@@ -46,7 +46,10 @@ public class TextureTiling : MonoBehaviour
 
     void runColoring()
     {
-        this.GetComponent<MeshRenderer>().material.color = this.color;
+        if (createdMaterial == null)
+            initialMaterial = this.GetComponent<MeshRenderer>().sharedMaterial;
+        createdMaterial = this.GetComponent<MeshRenderer>().material;
+        createdMaterial.color = this.color;
     }
 
     void resetColoring()

@@ -147,7 +147,8 @@ public static class Scenes
         Btn("Options", main.transform, () => { main.SetActive(false); options.SetActive(true); });
         Btn("Quit", main.transform, menu.QuitGame);
 
-        OptionsPlayerPrefs prefs = options.AddComponent<OptionsPlayerPrefs>();
+        // on an active object, so that its Start sets the starting preferences when the menu loads
+        OptionsPlayerPrefs prefs = menu.gameObject.AddComponent<OptionsPlayerPrefs>();
         Slider tv = UI("TvVolume", options.transform).AddComponent<Slider>();
         Slider weather = UI("WeatherVolume", options.transform).AddComponent<Slider>();
         Toggle tvMute = UI("TvMute", options.transform).AddComponent<Toggle>();
@@ -172,8 +173,8 @@ public static class Scenes
         UICamera();
         EventSystemObject();
         Transform canvas = UI("Canvas", null).transform;
-        // the analytics object is kept across scenes: the submission goes on while HouseScene loads
-        PreTestSubmit submit = Analytics().gameObject.AddComponent<PreTestSubmit>();
+        Analytics();
+        PreTestSubmit submit = Obj("PreTestSubmit").AddComponent<PreTestSubmit>();
         if (redcapUrl != null) submit.API_PATH = redcapUrl;
         Questions yesNo = Question("pretestyesno", QuestionFormat.YesNoToggle, canvas, "Have you ever prepared for a flood?");
         ToggleGroup yesNoGroup = Choices(yesNo, "Yes", "No");

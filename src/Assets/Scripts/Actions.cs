@@ -38,6 +38,12 @@ public class Actions : MonoBehaviour
     }
     public void RecordAction(string actionName)
     {
+        if (Instance != this)
+        {
+            Instance.currentRoom = currentRoom;
+            Instance.RecordAction(actionName);
+            return;
+        }
         // Create a new action event
         string actionTime = timeStampRecorder.GetTimeStamp();
         ActionEvent newAction = new ActionEvent()

@@ -31,6 +31,7 @@ public class MainMenu : MonoBehaviour
         }
 
         FadeScript.ResetAnalyticsFlag();
+        ReturnToMenu.ResetAnalyticsFlag();
 
         SceneManager.LoadScene(NewGameScene);
     }

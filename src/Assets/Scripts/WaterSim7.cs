@@ -118,10 +118,10 @@ public class WaterSim7 : MonoBehaviour
 
         float scale = 0.0f;
 
-        scale = 5.0f * transform.localScale.x;
+        scale = 5.0f;
         pt.x = (pt.x + scale) * resolution / (2 * scale);
 
-        scale = 5.0f * transform.localScale.z;
+        scale = 5.0f;
         pt.z = (pt.z + scale) * resolution / (2 * scale);
 
         return grid[Mathf.FloorToInt(pt.z)][Mathf.FloorToInt(pt.x)];
