@@ -30,6 +30,7 @@ public static class Game
     public static void NewProcess()
     {
         Program.Start();
+        UnityEngine.Random.InitState(7); // the same game on every run
         Log.Clear();
         RecordID.ResetGlobalRecordID();
         FadeScript.ResetAnalyticsFlag();

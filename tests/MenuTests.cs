@@ -76,7 +76,9 @@ public class MenuTests
         CanvasGroup[] slides = Enumerable.Range(1, 3).Select(i => Program.Find<CanvasGroup>("Slide" + i)).ToArray();
         Game.Do("wait 1.1");
         Assert.Equal((1f, 0f), (slides[0].alpha, slides[1].alpha));
-        Game.Do("button Next", "wait 2.1");
+        Game.Do("button Next");
+        Assert.Throws<System.InvalidOperationException>(() => Game.Do("button Next")); // not during the fade
+        Game.Do("wait 2.1");
         Assert.Equal((0f, 1f), (slides[0].alpha, slides[1].alpha));
         Game.Do("button Next", "wait 2.1", "button Next", "wait 1.1");
 

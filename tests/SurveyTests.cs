@@ -51,7 +51,7 @@ public class SurveyTests
         Assert.Equal("PreTestScene", SceneManager.GetActiveScene().name);
     }
 
-    static void AnswerPostTest() => Game.Do("input posttestopenended_1 to leave early", "toggle likert1/Agree", "button Next",
+    static void AnswerPostTest() => Game.Do("input posttestopenended_1 to leave early", "toggle likert1/Strongly agree", "button Next",
         "toggle posttestyesno1/Yes", "dropdown posttestdropdown 2", "input posttestopenended_2 more rooms");
 
     [Fact]
@@ -67,7 +67,7 @@ public class SurveyTests
 
         Assert.True(Game.Until(() => redcap.Records["4"].ContainsKey("likert1")));
         Dictionary<string, string> record = redcap.Records["4"];
-        Assert.Equal(("1", "to leave early", "4", "1", "2", "more rooms"), (record["pretestyesno"], record["posttestopenended_1"],
+        Assert.Equal(("1", "to leave early", "5", "1", "2", "more rooms"), (record["pretestyesno"], record["posttestopenended_1"],
             record["likert1"], record["posttestyesno1"], record["posttestdropdown"], record["posttestopenended_2"]));
         Assert.Single(redcap.Records);
         Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);

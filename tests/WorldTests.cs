@@ -6,30 +6,20 @@ using Xunit;
 
 public class AmbienceTests
 {
-    static GameObject Thing(string name, Vector3 at, params Type[] components)
-    {
-        GameObject g = new GameObject(name);
-        g.transform.position = at;
-        foreach (Type t in components) g.AddComponent(t);
-        return g;
-    }
-
     [Fact]
     public void ThunderSoundsAroundTheHouseButNotInTheBuildKitRound()
     {
         Game.StartRound1();
-        RandomThunder thunder = Thing("Thunder", new Vector3(15, 0, 5), typeof(AudioSource), typeof(RandomThunder)).GetComponent<RandomThunder>();
-        thunder.clips = new[] { new AudioClip("thunder", 4) };
+        Transform thunder = Program.Find<RandomThunder>("Thunder").transform;
+        Vector3 start = thunder.position;
         Game.Do("wait 20.1");
-        Vector3 offset = thunder.transform.position - new Vector3(15, 0, 5);
-        Assert.Equal("thunder", thunder.GetComponent<AudioSource>().lastOneShot.name);
+        Vector3 offset = thunder.position - start;
+        Assert.Contains("Sound Thunder: thunder", Game.Screen);
         Assert.Equal((10f, 50f), (offset.y, new Vector3(offset.x, 0, offset.z).magnitude), new Tolerance());
 
         Game.StartBuildKit();
-        thunder = Thing("Thunder", Vector3.zero, typeof(AudioSource), typeof(RandomThunder)).GetComponent<RandomThunder>();
-        thunder.clips = new[] { new AudioClip("thunder", 4) };
         Game.Do("wait 31");
-        Assert.Null(thunder.GetComponent<AudioSource>().lastOneShot);
+        Assert.Null(Program.Find<AudioSource>("Thunder").lastOneShot);
     }
 
     class Tolerance : System.Collections.Generic.IEqualityComparer<(float, float)>
@@ -43,38 +33,31 @@ public class AmbienceTests
     {
         Game.StartRound1();
         PlayerComponents.playerControl.movePlayer(new Vector3(-8, 1, 5));
-        GameObject left = Thing("Rain Left", Vector3.zero, typeof(AudioSource));
-        left.AddComponent<AreaAudio>().direction = AreaAudio.Direction.Left;
+        Transform left = Program.Find<AreaAudio>("Rain Left").transform;
         Game.Do("wait 1");
-        Assert.True(left.GetComponent<AudioSource>().enabled);
-        Assert.Equal(-12f, left.transform.position.x, 1);
-        Assert.Equal(5f, left.transform.position.z, 1);
+        Assert.Contains("Sound Rain Left: rain", Game.Screen);
+        Assert.Equal(-12f, left.position.x, 1);
+        Assert.Equal(5f, left.position.z, 1);
 
         PlayerComponents.playerControl.movePlayer(new Vector3(5, 1, 5));
         Game.Do("wait 0.5");
 
-        Assert.False(left.GetComponent<AudioSource>().enabled);
+        Assert.DoesNotContain("Sound Rain Left", Game.Screen);
     }
 
     [Fact]
     public void TheCatWandersTurnsAwayFromWallsAndMeows()
     {
         Game.StartRound1();
-        UnityEngine.Random.InitState(7);
-        GameObject cat = Thing("Cat", new Vector3(5, 0.15f, 8.6f), typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource));
-        cat.tag = "Cat";
-        cat.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
-        CatAI ai = cat.AddComponent<CatAI>();
-        ai.meowSound = new AudioClip("meow", 1);
-        Game.Do("wait 0.1");
-        Vector3 start = cat.transform.position;
-        Assert.DoesNotContain(Physics.SphereCastAll(start + Vector3.up * .25f, .25f, cat.transform.forward, .5f), h => h.transform.tag != "Cat");
+        Transform cat = Program.Find<CatAI>("Cat").transform;
+        Vector3 start = cat.position;
+        Assert.DoesNotContain(Physics.SphereCastAll(start + Vector3.up * .25f, .25f, cat.forward, .5f), h => h.transform.tag != "Cat");
 
         Game.Do("wait 3");
 
-        Assert.Equal("meow", cat.GetComponent<AudioSource>().lastOneShot.name);
-        Assert.InRange(Vector3.Distance(cat.transform.position, start), 2f, 3.5f);
-        Assert.Equal(0.15f, cat.transform.position.y, 2);
+        Assert.Contains("Sound Cat: meow", Game.Screen);
+        Assert.InRange(Vector3.Distance(cat.position, start), 2f, 3.5f);
+        Assert.Equal(0.15f, cat.position.y, 2);
     }
 }
 

@@ -72,12 +72,15 @@ public static class Program
                 Ui(() =>
                 {
                     Button b = Find<Button>(arg);
-                    if (!b.interactable) throw new InvalidOperationException(arg + " is not interactable");
+                    if (!b.IsInteractable()) throw new InvalidOperationException(arg + " is not interactable");
                     EventSystem.current.currentSelectedGameObject = b.gameObject;
                     b.onClick.Invoke();
                 });
                 break;
-            case "toggle": Ui(() => Find<Toggle>(a[0]).isOn = a.Length < 2 || a[1] != "off"); break;
+            case "toggle":
+                string state = a.Length > 1 && (a[^1] == "on" || a[^1] == "off") ? a[^1] : "";
+                Ui(() => Find<Toggle>(arg.Substring(0, arg.Length - state.Length).Trim()).isOn = state != "off");
+                break;
             case "input": Ui(() => Find<TMP_InputField>(a[0]).text = arg.Substring(a[0].Length).Trim()); break;
             case "slider": Ui(() => Find<Slider>(a[0]).value = Number(a[1])); break;
             case "dropdown": Ui(() => Find<TMP_Dropdown>(a[0]).value = int.Parse(a[1])); break;
@@ -123,6 +126,8 @@ public static class Program
             s.WriteLine(t.gameObject.name + ": " + t.text);
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != ""))
             s.WriteLine(t.gameObject.name + ": " + t.text);
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying))
+            s.WriteLine("Sound " + a.gameObject.name + ": " + (a.lastOneShot ?? a.clip).name);
         if (PlayerComponents.player != null)
             s.WriteLine("Player at " + PlayerComponents.player.position + " in the " + Actions.Instance.currentRoom);
         return s.ToString();

@@ -477,6 +477,25 @@ public static class Scenes
         SingleUseInteraction radio = Fixture<SingleUseInteraction>("Radio", Spot("Kitchen", 5));
         (radio.tooltip, radio.message) = ("Click to turn off the radio.", "");
 
+        // the weather and the cat: thunder around the house, the rain by the walls nearest the player, a cat in the living room
+        GameObject thunder = Obj("Thunder", null, new Vector3(15, 0, 5));
+        thunder.AddComponent<AudioSource>();
+        thunder.AddComponent<RandomThunder>().clips = Enumerable.Range(1, 3).Select(i => new AudioClip("thunder " + i, 4)).ToArray();
+        foreach (AreaAudio.Direction direction in Enum.GetValues<AreaAudio.Direction>())
+        {
+            GameObject rainSound = Obj("Rain " + direction);
+            AudioSource source = rainSound.AddComponent<AudioSource>();
+            (source.clip, source.loop) = (new AudioClip("rain", 10), true);
+            source.Play();
+            rainSound.AddComponent<AreaAudio>().direction = direction;
+        }
+        GameObject cat = Obj("Cat", null, new Vector3(5, 0.15f, 8.6f));
+        cat.tag = "Cat";
+        cat.AddComponent<Rigidbody>();
+        cat.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+        cat.AddComponent<AudioSource>();
+        cat.AddComponent<CatAI>().meowSound = new AudioClip("meow", 1);
+
         // the car, the lever and the living room trigger
         GameObject car = Box("Car", new Vector3(-7, 1, 9), new Vector3(4, 2, 2)).gameObject;
         InteractableCar interactableCar = car.AddComponent<InteractableCar>();

@@ -37,13 +37,17 @@ public class RedcapServer : IDisposable
         {
             HttpListenerContext context;
             try { context = await listener.GetContextAsync(); } catch (Exception) { return; }
-            string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            (int status, string reply) = Import(body);
-            byte[] bytes = Encoding.UTF8.GetBytes(reply);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json";
-            context.Response.OutputStream.Write(bytes);
-            context.Response.Close();
+            try
+            {
+                string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                (int status, string reply) = Import(body);
+                byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                context.Response.StatusCode = status;
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(bytes);
+                context.Response.Close();
+            }
+            catch (Exception e) when (e is IOException || e is HttpListenerException) { } // the client went away: answer the next one
         }
     }
 

@@ -33,12 +33,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1;
+        public bool loop;
         /// <summary>Host surface: the clip that PlayOneShot played last.</summary>
         public AudioClip lastOneShot;
         float playingUntil = -1;
 
         public bool isPlaying => enabled && Time.time < playingUntil;
-        public void Play() { if (clip != null) playingUntil = Time.time + clip.length; }
+        public void Play() { if (clip != null) playingUntil = loop ? float.MaxValue : Time.time + clip.length; }
         public void PlayOneShot(AudioClip c)
         {
             lastOneShot = c;

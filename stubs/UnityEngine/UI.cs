@@ -49,6 +49,14 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Image image => GetComponent<Image>();
+
+        /// <summary>As in Unity, a CanvasGroup on the object or above it that is not interactable blocks it.</summary>
+        public bool IsInteractable()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup g && !g.interactable) return false;
+            return interactable;
+        }
     }
 
     public class Button : Selectable
