@@ -254,8 +254,8 @@ public class EditorToolTests
         GameObject wall = GameObject.CreatePrimitive(PrimitiveType.Cube);
         wall.transform.localScale = new Vector3(4, 2, 1);
         Texture texture = new Texture();
-        wall.GetComponent<MeshRenderer>().sharedMaterial.textures["_MainTex"] = texture;
         Material material = wall.GetComponent<MeshRenderer>().sharedMaterial;
+        material.textures["_MainTex"] = texture;
         TextureTiling tiling = wall.AddComponent<TextureTiling>();
         tiling.run = true;
         Game.Do("wait 0.1");

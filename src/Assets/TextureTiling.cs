@@ -48,8 +48,8 @@ public class TextureTiling : MonoBehaviour
     {
         if (createdMaterial == null)
             initialMaterial = this.GetComponent<MeshRenderer>().sharedMaterial;
+        this.GetComponent<MeshRenderer>().material.color = this.color;
         createdMaterial = this.GetComponent<MeshRenderer>().material;
-        createdMaterial.color = this.color;
     }
 
     void resetColoring()
