@@ -120,6 +120,9 @@ public class MenuTests
         Assert.Equal(0.5f, Program.Find<Slider>("OptionsMenu/WeatherVolume").value);
         Assert.Equal((false, true, false), (Program.Find<Toggle>("OptionsMenu/TvMute").isOn, Program.Find<Toggle>("OptionsMenu/WeatherMute").isOn,
             Program.Find<Toggle>("OptionsMenu/Minimap").isOn));
+
+        Game.Do("button Back", "button MainMenu", "wait 0.1");
+        Assert.Equal((0.8f, 1, 0), (PlayerPrefs.GetFloat("tvVolume"), PlayerPrefs.GetInt("weatherMuted"), PlayerPrefs.GetInt("minimapEnabled")));
     }
 
     [Fact]

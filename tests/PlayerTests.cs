@@ -137,7 +137,12 @@ public class HouseholdTests
     {
         Game.StartRound1();
         Door door = Thing<Door>();
+        door.canOpen = false;
         Game.Face(door.transform);
+        Game.Do("click");
+        Assert.False(door.doorOpen);
+        door.canOpen = true;
+        Game.Do("wait 0.1");
         Assert.Contains("Click to open the door.", Game.Screen);
         Game.Do("click");
         Assert.True(door.doorOpen);

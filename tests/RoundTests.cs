@@ -136,6 +136,19 @@ public class CarAndFeedbackTests
     }
 
     [Fact]
+    public void FeedbackLeftToItsCountdownsSubmitsTheAnalyticsAndLoadsTheBuildKitRound()
+    {
+        using RedcapServer redcap = Game.Redcap();
+        Game.StartRound1();
+        RecordID.GLOBAL_RECORD_ID = "4";
+
+        Game.Do("press LeftShift+H", "wait 53");
+
+        Assert.Equal(GameManager.GameState.BuildKit, Game.State);
+        Assert.True(Game.Until(() => redcap.Records.ContainsKey("4")));
+    }
+
+    [Fact]
     public void TheStarsStopAtFive()
     {
         Game.StartAt("HouseScene");
@@ -204,7 +217,7 @@ public class KitRoundTests
         Assert.Contains("Click on lever to turn off electricity.", Game.Screen);
         Game.Do("click");
 
-        Assert.False(lever.lightLivingRoom.enabled || lever.lightKitchen.enabled || lever.lightBedroom.enabled || lever.lightBathroom.enabled);
+        Assert.False(lever.lightGarage.enabled || lever.lightLivingRoom.enabled || lever.lightKitchen.enabled || lever.lightBedroom.enabled || lever.lightBathroom.enabled);
         Assert.Equal(GameManager.GameState.Feedback, Game.State);
         Assert.Equal(1, PlayerPrefs.GetInt("Round2Completed"));
         Game.Do("wait 17.5", "click", "wait 5.5", "click", "wait 0.1");
@@ -218,11 +231,15 @@ public class KitRoundTests
         Game.Round(GameManager.GameState.Round2);
         Round2 round2 = Round2.Instance;
 
-        Game.Do("wait 134.9");
+        Game.Do("wait 131");
+        Game.Take("Laptop");
+        Game.Do("wait 3.8");
         Assert.False(round2.PowerSwitchSign.activeSelf);
         Game.Do("wait 2.5");
 
         Assert.True(round2.PowerSwitchSign.activeSelf && round2.LeverParticle.activeSelf);
         Assert.Contains("If you have your kit loaded in the car and are ready to go", Game.Screen);
+        // the laptop's thought, shown for 5 s before the warning, is gone
+        Assert.False(InventorySystem.current.popup.thoughtBubble.activeSelf);
     }
 }

@@ -79,7 +79,7 @@ public class WaterTests
         return (water, mesh);
     }
 
-    static void FillsOverTheFloorAsTheWaterRises(GameObject water, Mesh mesh)
+    static void FillsOverTheFloorAsTheWaterRises(GameObject water, Mesh mesh, int cells = 36)
     {
         Game.Do("wait 0.2");
         Assert.Empty(mesh.triangles);
@@ -88,8 +88,14 @@ public class WaterTests
         Game.Do("wait 0.2");
 
         Vector3[] vertices = mesh.vertices;
-        Assert.Equal(36 * 6, mesh.triangles.Length);
+        Assert.Equal(cells * 6, mesh.triangles.Length);
         Assert.All(mesh.triangles.Select(i => water.transform.TransformPoint(vertices[i])), v => Assert.True(Math.Abs(v.x) <= 3.01f && Math.Abs(v.z) <= 3.01f));
+        // each triangle faces up (Unity's front faces wind clockwise seen from the front)
+        Assert.All(mesh.triangles.Chunk(3), t =>
+        {
+            Vector3 a = vertices[t[1]] - vertices[t[0]], b = vertices[t[2]] - vertices[t[0]];
+            Assert.True(a.z * b.x - a.x * b.z > 0); // the y of a x b
+        });
     }
 
     static Transform RootAt(Vector3 p)
@@ -99,18 +105,32 @@ public class WaterTests
         return root;
     }
 
+    // the plane's centre off the floor, so that the fill starts only from the root point's cell: 5 x 5 cells over the floor
     [Fact]
     public void WaterLevelTest4FillsOverTheFloor()
     {
         var (water, mesh) = Pool<WaterLevelTest4>(w => w.rootWaterPoint = RootAt(new Vector3(0.5f, 0, 0.5f)), Vector3.one);
-        FillsOverTheFloorAsTheWaterRises(water, mesh);
+        water.transform.position = new Vector3(3, -0.5f, 3);
+        FillsOverTheFloorAsTheWaterRises(water, mesh, 25);
     }
 
     [Fact]
     public void WaterLevelTest5FillsOverTheFloor()
     {
         var (water, mesh) = Pool<WaterLevelTest5>(w => w.rootWaterPoint = RootAt(new Vector3(0.5f, 0, 0.5f)), Vector3.one);
-        FillsOverTheFloorAsTheWaterRises(water, mesh);
+        water.transform.position = new Vector3(3, -0.5f, 3);
+        FillsOverTheFloorAsTheWaterRises(water, mesh, 25);
+    }
+
+    [Fact]
+    public void WaterLevelTest5LookingUpFillsWhereNothingIsAbove()
+    {
+        var (water, mesh) = Pool<WaterLevelTest5>(w => w.raycastDirection = WaterLevelTest5.RaycastDirection.UP, Vector3.one);
+        water.transform.position = new Vector3(0, 1, 0);
+
+        Game.Do("wait 0.2");
+
+        Assert.Equal(100 * 6, mesh.triangles.Length);
     }
 
     [Fact]
@@ -133,17 +153,20 @@ public class WaterTests
     public void WaterLiftsAndCarriesABodyInIt()
     {
         Game.StartEmpty();
-        BoxCollider pool = Scenes.Box("Pool", Vector3.zero, new Vector3(20, 5, 20), trigger: true);
+        BoxCollider pool = Scenes.Box("Pool", Vector3.zero, new Vector3(20, 20, 20), trigger: true);
         pool.center = new Vector3(0, -2.5f, 0);
         pool.gameObject.AddComponent<WaterPhysics>().flowDirection = new Vector3(2, 0, 0);
         GameObject crate = Scenes.Box("Crate", new Vector3(0, -2, 0), Vector3.one).gameObject;
         Rigidbody body = crate.AddComponent<Rigidbody>();
+        // in the trigger, above the water
+        Rigidbody above = Scenes.Box("Crate Above", new Vector3(5, 5, 0), Vector3.one).gameObject.AddComponent<Rigidbody>();
 
         Game.Do("wait 0.5");
 
         Assert.True(body.velocity.y > 0 && crate.transform.position.y > -2);
         Assert.True(body.velocity.x > 0 && crate.transform.position.x > 0);
         Assert.Equal(1f, body.drag, 2);
+        Assert.Equal(0f, above.drag);
     }
 }
 

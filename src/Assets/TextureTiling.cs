@@ -61,6 +61,7 @@ public class TextureTiling : MonoBehaviour
     void runTiling()
     {
         Mesh mesh = this.GetComponent<MeshFilter>().mesh;
+        createdMesh = mesh;
 
         mesh.uv = generateUVs();
         mesh.name = "Tiled Instance";

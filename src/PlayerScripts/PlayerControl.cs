@@ -132,7 +132,7 @@ public class PlayerControl : MonoBehaviour
             verticalVelocity -= 9.8f * Time.deltaTime * 2;
             PlayerComponents.playerController.stepOffset = 0;
         }
-        horizontalMovementMagnitude = movementVector.magnitude;
+        horizontalMovementMagnitude = new Vector3(movementVector.x, 0, movementVector.z).magnitude;
         movementVector.y = verticalVelocity;
         PlayerComponents.playerController.Move(movementVector * Time.deltaTime);
     }

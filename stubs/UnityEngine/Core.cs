@@ -244,6 +244,12 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+            coroutines.Remove(routine);
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines) c.done = true;

@@ -25,7 +25,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly string url, method;
@@ -37,6 +37,7 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -23,12 +23,12 @@ public class OptionsPlayerPrefs : MonoBehaviour
         weatherMuteComponent = weatherVolumeMuteObject.GetComponent<Toggle>();
         minimapToggleComponent = minimapToggleObject.GetComponent<Toggle>();
 
-        //have starting preferences
-        PlayerPrefs.SetFloat("tvVolume", 0.5f);
-        PlayerPrefs.SetFloat("weatherVolume", 0.5f);
-        PlayerPrefs.SetInt("tvMuted", 0);
-        PlayerPrefs.SetInt("weatherMuted", 0);
-        PlayerPrefs.SetInt("minimapEnabled", 1);
+        //have starting preferences, keeping those already saved
+        PlayerPrefs.SetFloat("tvVolume", PlayerPrefs.GetFloat("tvVolume", 0.5f));
+        PlayerPrefs.SetFloat("weatherVolume", PlayerPrefs.GetFloat("weatherVolume", 0.5f));
+        PlayerPrefs.SetInt("tvMuted", PlayerPrefs.GetInt("tvMuted", 0));
+        PlayerPrefs.SetInt("weatherMuted", PlayerPrefs.GetInt("weatherMuted", 0));
+        PlayerPrefs.SetInt("minimapEnabled", PlayerPrefs.GetInt("minimapEnabled", 1));
     }
 
     public void SaveTvNumber()

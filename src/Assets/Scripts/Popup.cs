@@ -14,6 +14,7 @@ public class Popup : MonoBehaviour
     public float textSpeed;
 
     private Queue<string> messageQueue = new Queue<string>();
+    private Coroutine tutorialRoutine, nextMessageRoutine;
 
     // Start is called before the first frame update
     void Start()
@@ -39,10 +40,12 @@ public class Popup : MonoBehaviour
 
     public void AddTutorialMessage(string message, int duration)
     {
-        StopAllCoroutines();
+        // stops the tutorial messages' coroutines only, so that a thought still goes away after its duration
+        if (tutorialRoutine != null) StopCoroutine(tutorialRoutine);
+        if (nextMessageRoutine != null) StopCoroutine(nextMessageRoutine);
         RemoveMessage(false, "");
 
-        StartCoroutine(ShowMessage(message, duration, false));
+        tutorialRoutine = StartCoroutine(ShowMessage(message, duration, false));
     }
 
     private IEnumerator ShowMessage(string message, int duration, bool isSelfDialogue)
@@ -107,10 +110,10 @@ public class Popup : MonoBehaviour
             string nextMessage = messageQueue.Dequeue();
 
             // Display the next message.
-            AddTutorialMessage(nextMessage, 3);
+            AddTutorialMessage(nextMessage, duration);
 
             // Schedule the display of the next message after the current duration.
-            StartCoroutine(WaitAndDisplayNextMessage(duration));
+            nextMessageRoutine = StartCoroutine(WaitAndDisplayNextMessage(duration));
         }
     }
 

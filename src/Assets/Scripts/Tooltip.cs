@@ -21,6 +21,7 @@ public class Tooltip : MonoBehaviour
     {
         if (string.IsNullOrEmpty(header))
         {
+            headerField.text = string.Empty;
             headerField.gameObject.SetActive(false);
         }
         else

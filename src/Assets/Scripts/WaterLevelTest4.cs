@@ -84,10 +84,10 @@ public class WaterLevelTest4 : MonoBehaviour
             for (int y = 0; y < resolution; y++)
             {
                 grid[x][y] = new WaterGridItem();
-                grid[x][y].vBottomLeft = (y + 1) * (resolution + 1) + x;
-                grid[x][y].vBottomRight = (y + 1) * (resolution + 1) + x + 1;
-                grid[x][y].vTopLeft = y * (resolution + 1) + x;
-                grid[x][y].vTopRight = y * (resolution + 1) + x + 1;
+                grid[x][y].vBottomLeft = x * (resolution + 1) + y;
+                grid[x][y].vBottomRight = (x + 1) * (resolution + 1) + y;
+                grid[x][y].vTopLeft = x * (resolution + 1) + y + 1;
+                grid[x][y].vTopRight = (x + 1) * (resolution + 1) + y + 1;
             }
         }
 

@@ -76,9 +76,9 @@ public class WaterLevelTest5 : MonoBehaviour
 
         Vector3 vertex = Vector3.zero;
 
-        for (int x = 0; x <= resolution; x++)
+        for (int y = 0; y <= resolution; y++)
         {
-            for (int y = 0; y <= resolution; y++)
+            for (int x = 0; x <= resolution; x++)
             {
                 vertex.x = x * gridItemSize - PLANE_MESH_SCALE;
                 vertex.y = 0;
@@ -230,7 +230,7 @@ public class WaterLevelTest5 : MonoBehaviour
             {
                 cachedResults[i] = hit.point.y;
             } else {
-                cachedResults[i] = float.MaxValue;
+                cachedResults[i] = float.MaxValue * -dirFilter;
             }
         }
     }

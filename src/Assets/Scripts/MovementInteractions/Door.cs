@@ -39,7 +39,7 @@ public class Door : MonoBehaviour, IInteractable
     public void Interact(Transform interactor)
     {
 
-        if (anim.isPlaying)
+        if (anim.isPlaying || !canOpen)
         {
             return;
         }

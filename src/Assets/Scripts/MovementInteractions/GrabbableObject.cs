@@ -90,7 +90,8 @@ public class GrabbableObject : MonoBehaviour, IInteractable
 
     public void playDropSound()
     {
-        dropAudio = gameObject.AddComponent<AudioSource>();
+        if (dropAudio == null)
+            dropAudio = gameObject.AddComponent<AudioSource>();
         if (dropAudio != null)
         {
             dropAudio.clip = dropSound;

@@ -64,7 +64,7 @@ public class PostTestSubmit : MonoBehaviour {
     }
 
     private IEnumerator HandleSendPreTest(PostTestSurvey surveyData) {
-        UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
+        using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
 
         var jsonBody = JsonUtility.ToJson(surveyData, true);//true for easier reading, turn to false for optimization

@@ -47,7 +47,7 @@ public class TrueSubmit : MonoBehaviour {
     }
 
     private IEnumerator HandleSendAnalytics(AnalyticSurvey survey) {
-        UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
+        using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
 
         AddParameter("token", API_TOKEN);

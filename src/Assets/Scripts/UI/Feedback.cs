@@ -73,7 +73,7 @@ public class Feedback : MonoBehaviour
 
         if (timer >= 17)
         {
-            if ((Input.GetMouseButtonDown(0) && Cards[0].activeSelf) || (timer >= 32 || timer1 >= 15))
+            if (Cards[0].activeSelf && (Input.GetMouseButtonDown(0) || (timer >= 32 || timer1 >= 15)))
             {
                 countdownText.gameObject.SetActive(false);
                 Cards[0].SetActive(false);
@@ -223,6 +223,7 @@ public class Feedback : MonoBehaviour
 
     private void MoveToNextScene()
     {
+        TrueSubmit.Instance.sendResponses();
         GameManager.Instance.UpdateGameState(GameManager.GameState.BuildKit);
         SceneLoader.Instance.LoadNewScene("NextSceneName");
         if (PlayerPrefs.GetInt("Round2Completed", 0) == 1)
@@ -256,7 +257,7 @@ public class Feedback : MonoBehaviour
         countdownText1.text = "Time remaining to continue:  " + remainingTime.ToString("F0") /* F0 to round to nearest integer */;
         if (remainingTime <= 0)
         {
-            countdownText.gameObject.SetActive(false);
+            countdownText1.gameObject.SetActive(false);
         }
     }
 }

@@ -49,7 +49,7 @@ public class WaterPhysics : MonoBehaviour
         float halfHeight = size.y / 2;
         float submergedSize = waterLevel - pos.y;
 
-        submergedSize = submergedSize > halfHeight ? halfHeight : submergedSize;
+        submergedSize = Mathf.Clamp(submergedSize, -halfHeight, halfHeight);
         submergedSize += halfHeight;
 
         submergedSize *= size.x;

@@ -25,6 +25,7 @@ public class LeverController : MonoBehaviour
             if (lightBedroom != null && lightGarage != null && lightBathroom != null && lightKitchen != null && lightLivingRoom != null)
             {
                 lightBedroom.enabled = false;
+                lightGarage.enabled = false;
                 lightBathroom.enabled = false;
                 lightKitchen.enabled = false;
                 lightLivingRoom.enabled = false;

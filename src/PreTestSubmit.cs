@@ -94,7 +94,7 @@ public class PreTestSubmit : MonoBehaviour
     /// <param name="surveyData">PreTestSurvey object that contains the parameters for a survey session record.</param>
     IEnumerator HandleSendPreTest(PreTestSurvey surveyData)
     {   
-        UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
+        using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
             
         string dataJson = JsonUtility.ToJson(surveyData,true);
