@@ -51,12 +51,12 @@ public class Questions : MonoBehaviour
 
     private string getToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
-        for (int i = 0; i < test.Length; i++)
+        Toggle[] toggles = this.GetComponentsInChildren<Toggle>(true);
+        for (int i = 0; i < toggles.Length; i++)
         {
             //i = actual button.
             //i = 0 => button 1, etc...
-            if (test[i].isOn)
+            if (toggles[i].isOn)
             {
                 //You need to return (i+1), because toggles are 0 indexed!
                 return (i + 1).ToString();
@@ -67,14 +67,14 @@ public class Questions : MonoBehaviour
 
     private string getLikertToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
-        for (int i = 0; i < test.Length; i++)
+        Toggle[] toggles = this.GetComponentsInChildren<Toggle>(true);
+        for (int i = 0; i < toggles.Length; i++)
         {
             //i = actual button.
             //i = 0 => button 1, etc...
-            if (test[i].isOn)
+            if (toggles[i].isOn)
             {
-                return (test.Length - i).ToString();
+                return (toggles.Length - i).ToString();
             }
         }
         return "";
@@ -82,12 +82,12 @@ public class Questions : MonoBehaviour
 
     private string getYesNoToggleResponse()
     {
-        Toggle[] test = this.GetComponentsInChildren<Toggle>(true);
-        for (int i = 0; i < test.Length; i++)
+        Toggle[] toggles = this.GetComponentsInChildren<Toggle>(true);
+        for (int i = 0; i < toggles.Length; i++)
         {
             //i = actual button.
             //i = 0 => button 1, etc...
-            if (test[i].isOn)
+            if (toggles[i].isOn)
             {
                 if (i != 0)
                 {

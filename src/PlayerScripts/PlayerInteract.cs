@@ -69,14 +69,14 @@ public class PlayerInteract : MonoBehaviour
     //component among it's components
     public IInteractable getInteractable()
     {
-        r = PlayerComponents.playerCamera.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-        if (Physics.Raycast(r, out hit, 2, PlayerComponents.maskIgnorePlayer))
+        ray = PlayerComponents.playerCamera.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+        if (Physics.Raycast(ray, out hit, 2, PlayerComponents.maskIgnorePlayer))
         {
             return hit.transform.GetComponent<IInteractable>();
         }
         return null;
     }
 
-    private Ray r;
+    private Ray ray;
     private RaycastHit hit;
 }

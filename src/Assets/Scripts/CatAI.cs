@@ -45,19 +45,19 @@ public class CatAI : MonoBehaviour
 
 
 
-        bool out_ = false;
+        bool hitSomething = false;
         RaycastHit[] hits = Physics.RaycastAll(transform.position, -transform.up, .5f);
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].transform.tag != "Cat")  //ignore other cats
             {
-                out_ = true;
+                hitSomething = true;
                 break;
             }
         }
-        grounded = out_;
+        grounded = hitSomething;
 
-        if (!out_)
+        if (!hitSomething)
         {
             rb.velocity = Physics.gravity;
             transform.eulerAngles = angle;
@@ -67,25 +67,25 @@ public class CatAI : MonoBehaviour
             int count = 0;
             do
             {
-                out_ = false;
+                hitSomething = false;
 
                 hits = Physics.SphereCastAll(transform.position + transform.up * .25f, .25f, transform.forward, .5f);
                 for (int i = 0; i < hits.Length; i++)
                 {
                     if (hits[i].transform.tag != "Cat" && hits[i].transform.tag != "Player") //disregard of walls if is animal or player
                     {
-                        out_ = true;
+                        hitSomething = true;
                         break;
                     }
                 }
 
-                if (out_)
+                if (hitSomething)
                     direction -= Random.Range(30f, 330);
 
                 transform.eulerAngles = new Vector3(0, direction, 0);
                 count++;
 
-            } while (count < 3 && out_ != false);
+            } while (count < 3 && hitSomething != false);
 
             rb.velocity = transform.forward + Physics.gravity;
         }

@@ -44,8 +44,8 @@ public class LeverController : MonoBehaviour
     {
         if(canBeTriggered && !leverActivated)
         {
-            string[] s1 = UITooltip();
-            interactableUI_prompt.GetComponentInChildren<TextMeshProUGUI>(true).text = s1[1];
+            string[] tooltip = UITooltip();
+            interactableUI_prompt.GetComponentInChildren<TextMeshProUGUI>(true).text = tooltip[1];
             interactableUI_prompt.SetActive(true);
         }
     }

@@ -235,7 +235,7 @@ public class WaterLevelTest5 : MonoBehaviour
         }
     }
 
-    private Vector3 cgiVec;
+    private Vector3 vertexPoint;
 
     private WaterGridItem item;
 
@@ -259,11 +259,11 @@ public class WaterLevelTest5 : MonoBehaviour
         {
             if (discoveredVerts[gridEdges[i]] == WaterVertexStatus.UNDISCOVERED)
             {
-                cgiVec = vertexToWorldPoint(gridEdges[i]);
+                vertexPoint = vertexToWorldPoint(gridEdges[i]);
 
                 if (cacheRaycastResults)
                 {
-                    if (cgiVec.y > cachedResults[gridEdges[i]])
+                    if (vertexPoint.y > cachedResults[gridEdges[i]])
                     {
                         discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_PASSED;
                     } else {
@@ -272,7 +272,7 @@ public class WaterLevelTest5 : MonoBehaviour
                 } else {
                     if (raycastDirection == RaycastDirection.UP)
                     {
-                        if (Physics.Raycast(cgiVec, transform.up, raycastRange, mask))
+                        if (Physics.Raycast(vertexPoint, transform.up, raycastRange, mask))
                         {
                             discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_FAILED;
                         }
@@ -283,7 +283,7 @@ public class WaterLevelTest5 : MonoBehaviour
                     }
                     else
                     {
-                        if (Physics.Raycast(cgiVec, -transform.up, raycastRange, mask))
+                        if (Physics.Raycast(vertexPoint, -transform.up, raycastRange, mask))
                         {
                             discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_PASSED;
                         }

@@ -230,7 +230,7 @@ public class WaterLevelTest6 : MonoBehaviour
         cacheDone = true;
     }
 
-    private Vector3 cgiVec;
+    private Vector3 vertexPoint;
 
     private WaterGridItem item;
 
@@ -254,11 +254,11 @@ public class WaterLevelTest6 : MonoBehaviour
         {
             if (discoveredVerts[gridEdges[i]] == WaterVertexStatus.UNDISCOVERED)
             {
-                cgiVec = vertexToWorldPoint(gridEdges[i]);
+                vertexPoint = vertexToWorldPoint(gridEdges[i]);
 
                 if (cacheRaycastResults)
                 {
-                    if (cgiVec.y > cachedResults[gridEdges[i]])
+                    if (vertexPoint.y > cachedResults[gridEdges[i]])
                     {
                         discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_PASSED;
                     } else {
@@ -267,7 +267,7 @@ public class WaterLevelTest6 : MonoBehaviour
                 } else {
                     if (raycastDirection == RaycastDirection.UP)
                     {
-                        if (Physics.Raycast(cgiVec, transform.up, raycastRange, mask))
+                        if (Physics.Raycast(vertexPoint, transform.up, raycastRange, mask))
                         {
                             discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_FAILED;
                         }
@@ -278,7 +278,7 @@ public class WaterLevelTest6 : MonoBehaviour
                     }
                     else
                     {
-                        if (Physics.Raycast(cgiVec, -transform.up, raycastRange, mask))
+                        if (Physics.Raycast(vertexPoint, -transform.up, raycastRange, mask))
                         {
                             discoveredVerts[gridEdges[i]] = WaterVertexStatus.DISCOVERED_PASSED;
                         }

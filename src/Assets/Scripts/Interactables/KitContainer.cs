@@ -28,8 +28,8 @@ public class KitContainer : MonoBehaviour, IInteractable
     }
 
     public string[] UITooltip() {
-        string temp1 = "<color=white> Click to put items in emergency kit. </color>";
-        string temp2 = "<i><color=white> There are currently " + objects.Count + " items inside. </color></i>";
-        return new string[2] { temp2, temp1 };
+        string objectTooltip = "<color=white> Click to put items in emergency kit. </color>";
+        string secondLine = "<i><color=white> There are currently " + objects.Count + " items inside. </color></i>";
+        return new string[2] { secondLine, objectTooltip };
     }
 }

@@ -121,11 +121,11 @@ public class GrabbableObject : MonoBehaviour, IInteractable
     {
         if (highlight != null)
         {
-            foreach (Transform standardWeaponsSmithHand in highlight)
+            foreach (Transform child in highlight)
             {
-                if (!(standardWeaponsSmithHand.CompareTag("Particles")))
+                if (!(child.CompareTag("Particles")))
                 {
-                    Outline component = standardWeaponsSmithHand.gameObject.GetComponent<Outline>();
+                    Outline component = child.gameObject.GetComponent<Outline>();
 
                     if (component != null)
                     {

@@ -60,10 +60,10 @@ public class PostTestSubmit : MonoBehaviour {
         }
 
 
-        StartCoroutine(HandleSendPreTest(surveyData));
+        StartCoroutine(HandleSendPostTest(surveyData));
     }
 
-    private IEnumerator HandleSendPreTest(PostTestSurvey surveyData) {
+    private IEnumerator HandleSendPostTest(PostTestSurvey surveyData) {
         using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
 

@@ -88,11 +88,11 @@ public class MinimapCollision : MonoBehaviour
         outLineObjects = GameObject.FindGameObjectsWithTag("Selectable");
         foreach (GameObject go in outLineObjects)
         {
-            foreach (Transform standardWeaponsSmithHand in go.transform)
+            foreach (Transform child in go.transform)
             {
-                if (standardWeaponsSmithHand.gameObject.GetComponent<Outline>() != null)
+                if (child.gameObject.GetComponent<Outline>() != null)
                 {
-                    standardWeaponsSmithHand.gameObject.GetComponent<Outline>().enabled = false;
+                    child.gameObject.GetComponent<Outline>().enabled = false;
                 }
             }
         }

@@ -8,9 +8,9 @@ public class PageController : MonoBehaviour {
         ShowPage(currentPageIndex);  // Display the first page initially
     }
 
-    private void ShowPage(int index1) {
+    private void ShowPage(int index) {
         for (int j = 0; j < pages.Length; j++) {
-            pages[j].SetActive(j == index1);  // Activate the selected page and deactivate others
+            pages[j].SetActive(j == index);  // Activate the selected page and deactivate others
         }
     }
 
