@@ -96,9 +96,6 @@ public class PreTestSubmit : MonoBehaviour
     {   
         using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-            
-        string dataJson = JsonUtility.ToJson(surveyData,true);
-        string squareBdataJson = "[" + dataJson + "]";
 
         AddParameter("token", API_TOKEN);
         AddParameter("content", "record");

@@ -59,7 +59,7 @@ public class PlayerControl : MonoBehaviour
         
 
         /**
-        * M1: If the player click '1', '2', '3'... keys, it will drop corresponding items in the go bag list.
+        * If the player click '1', '2', '3'... keys, it will drop corresponding items in the go bag list.
         * For instance, if the player clicks '1', it will drop the first item in the list.
         */
         if (Input.GetKeyDown(KeyCode.Alpha1) && InventorySystem.current.inventory.Count >= 1) {

@@ -35,7 +35,7 @@ public class Tooltip : MonoBehaviour
         int headerLength = headerField.text.Length + 20;
         int contentLength = contentField.text.Length + 20;
 
-        layoutElement.enabled = (headerLength > characterWrapLimit ||  contentLength > characterWrapLimit) ? true : false;
+        layoutElement.enabled = (headerLength > characterWrapLimit || contentLength > characterWrapLimit);
     }
 
     // Update is called once per frame

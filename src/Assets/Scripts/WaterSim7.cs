@@ -54,15 +54,15 @@ public class WaterSim7 : MonoBehaviour
 
     private void buildGrid()
     {
-        WaterGridElement.size = (CACHE_RAYCAST_RAISE_AMT) / resolution;
+        WaterGridElement.size = 2 * PLANE_MESH_SCALE / resolution;
         vertices = new Vector3[(resolution + 1) * (resolution + 1)];
 
         for(int y = 0; y <= resolution; y++)
         {
             for(int x = 0; x <= resolution; x++)
             {
-                vertices[y * (resolution + 1) + x].x = WaterGridElement.size * x - 5.0f;
-                vertices[y * (resolution + 1) + x].z = WaterGridElement.size * y - 5.0f;
+                vertices[y * (resolution + 1) + x].x = WaterGridElement.size * x - PLANE_MESH_SCALE;
+                vertices[y * (resolution + 1) + x].z = WaterGridElement.size * y - PLANE_MESH_SCALE;
             }
         }
 
@@ -116,13 +116,8 @@ public class WaterSim7 : MonoBehaviour
     {
         pt = transform.InverseTransformPoint(pt);
 
-        float scale = 0.0f;
-
-        scale = 5.0f;
-        pt.x = (pt.x + scale) * resolution / (2 * scale);
-
-        scale = 5.0f;
-        pt.z = (pt.z + scale) * resolution / (2 * scale);
+        pt.x = (pt.x + PLANE_MESH_SCALE) * resolution / (2 * PLANE_MESH_SCALE);
+        pt.z = (pt.z + PLANE_MESH_SCALE) * resolution / (2 * PLANE_MESH_SCALE);
 
         return grid[Mathf.FloorToInt(pt.z)][Mathf.FloorToInt(pt.x)];
     }

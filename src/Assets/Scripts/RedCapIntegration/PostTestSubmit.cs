@@ -67,9 +67,6 @@ public class PostTestSubmit : MonoBehaviour {
         using UnityWebRequest request = new UnityWebRequest(API_PATH, "POST");
         request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
 
-        var jsonBody = JsonUtility.ToJson(surveyData, true);//true for easier reading, turn to false for optimization
-        string jsonBodyWrapped = "[" + jsonBody + "]";
-
         AddParameter("token", API_TOKEN);
         AddParameter("content", "record");
         AddParameter("format", "json");

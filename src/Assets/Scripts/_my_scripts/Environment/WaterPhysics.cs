@@ -69,7 +69,7 @@ public class WaterPhysics : MonoBehaviour
             BoxCollider col = objects[i].transform.GetComponent<BoxCollider>();
             if (col == null) continue;
 
-            Vector3 size = Vector3.Scale(col.size, objects[i].transform.lossyScale); //calculate size to de decked
+            Vector3 size = Vector3.Scale(col.size, objects[i].transform.lossyScale); //the box's size in the world
             float volume = getDisplacedVolume(size, objects[i].position) / getVolume(size); //determine how much is submerged
 
             objects[i].AddForce(-Physics.gravity * volume * FLUID_DENSITY * Time.fixedDeltaTime, ForceMode.Impulse);
